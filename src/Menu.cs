@@ -15,4 +15,13 @@ public class Menu : MonoBehaviour {
 	void Update () {
 	
 	}
+
+    // The play button: the typed nickname goes with the player into a room.
+    public void OnPlay () {
+        PhotonNetwork.playerName = TextInput.text;
+        PhotonNetwork.JoinRandomRoom();
+    }
+    void OnJoinedRoom () {
+        PhotonNetwork.LoadLevel("Game");
+    }
 }
