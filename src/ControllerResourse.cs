@@ -114,7 +114,7 @@ public class ControllerResourse : Photon.MonoBehaviour, AppodealAds.Unity.Common
                 {
                     TextTable[i].color = new Color(0.25f, 0.25f, 0.25f, 1f);
                 }
-                if (point[i] < 999)
+                if (point[i] <= 999)
                 {
                     TextTable[i].text = (i + 1) + ". " + names[i] + ": " + point[i];
                 }
@@ -249,7 +249,7 @@ public class ControllerResourse : Photon.MonoBehaviour, AppodealAds.Unity.Common
                     TextTable[i].color = new Color(0.25f, 0.25f, 0.25f, 1f);
                     
                 }
-                if (point[i] < 999)
+                if (point[i] <= 999)
                 {
                     TextTable[i].text = (i + 1) + ". " + names[i] + ": " + point[i];
                 }
