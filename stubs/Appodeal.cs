@@ -19,7 +19,7 @@ namespace AppodealAds.Unity.Api
 {
     public class Appodeal
     {
-        public const int INTERSTITIAL = 1, REWARDED_VIDEO = 128;
+        const int REWARDED_VIDEO = 128;
         static Common.IRewardedVideoAdListener rewardedVideoListener;
 
         public static void disableLocationPermissionCheck() { }
