@@ -52,8 +52,8 @@ public static class Host
         {
             case "type": GameObject.Find("TextInput").GetComponent<InputField>().text = string.Join(" ", w, 1, w.Length - 1); break;
             case "press": Press(w[1], w.Length > 2 ? w[2] : null); break;
-            case "touch": Loop.Touch(Thing(w[1]).GetComponent<Collider2D>(), Thing(w[2]).GetComponent<Collider2D>()); break;
-            case "part": Loop.Part(Thing(w[1]).GetComponent<Collider2D>(), Thing(w[2]).GetComponent<Collider2D>()); break;
+            case "touch": Loop.Touch(ColliderOf(w[1]), ColliderOf(w[2])); break;
+            case "part": Loop.Part(ColliderOf(w[1]), ColliderOf(w[2])); break;
             case "hold": Input.mousePosition = new Vector3(Number(w[1]), Number(w[2]), 0); Input.mouseHeld = true; break;
             case "release": Input.mouseHeld = false; break;
             case "wait": Wait(Number(w[1])); return;
@@ -61,6 +61,13 @@ public static class Host
             default: throw new ArgumentException("unknown command " + w[0]);
         }
         Wait(frame);
+    }
+
+    static Collider2D ColliderOf(string name)
+    {
+        GameObject g = Thing(name);
+        if (g == null) throw new ArgumentException("no object " + name);
+        return g.GetComponent<Collider2D>();
     }
 
     static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
