@@ -38,7 +38,6 @@ namespace UnityEngine
                 Remap(copy, map);
             }
             GameObject root = (GameObject)map[original];
-            root.transform.parentT = null;
             root.transform.position = position;
             root.transform.rotation = rotation;
             Loop.Wake();
@@ -49,7 +48,6 @@ namespace UnityEngine
         {
             GameObject c = (GameObject)g.Clone(map);
             c.prefab = false;
-            c.kept = false;
             Loop.objects.Add(c);
             g.transform.Clone(map);
             foreach (Component k in g.components)
@@ -77,7 +75,7 @@ namespace UnityEngine
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     object v = f.GetValue(copy);
-                    if (v is IList list && !(v is string))
+                    if (v is IList list)
                     {
                         IList n = v is Array a ? (IList)a.Clone() : (IList)Activator.CreateInstance(v.GetType());
                         for (int i = 0; i < list.Count; i++)
@@ -92,11 +90,6 @@ namespace UnityEngine
                         f.SetValue(copy, map[o]);
                     }
                 }
-            }
-            if (copy is Behaviour b)
-            {
-                b.awoken = false;
-                b.started = false;
             }
         }
     }
