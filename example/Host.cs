@@ -125,12 +125,11 @@ public static class Host
 
     public static string Show()
     {
-        StringBuilder s = new StringBuilder();
+        StringBuilder s = new StringBuilder("music objects: " + GameObject.FindGameObjectsWithTag("AudioFone").Length + " | ");
         GameObject cam = GameObject.FindWithTag("NewCam");
         if (cam == null)
         {
-            s.Append("menu: TextInput \"" + GameObject.Find("TextInput").GetComponent<InputField>().text + "\"");
-            return s.Append(" | music objects: " + GameObject.FindGameObjectsWithTag("AudioFone").Length).ToString();
+            return s.Append("menu: TextInput \"" + GameObject.Find("TextInput").GetComponent<InputField>().text + "\"").ToString();
         }
         ControllerResourse cr = cam.GetComponent<ControllerResourse>();
         ControllerHero hero = cam.GetComponent<ControllerHero>();
