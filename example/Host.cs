@@ -72,7 +72,7 @@ public static class Host
 
     static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
-    public static void Wait(float seconds)
+    static void Wait(float seconds)
     {
         for (float t = 0; t < seconds - 0.001f; t += frame)
         {
@@ -123,7 +123,7 @@ public static class Host
         return null;
     }
 
-    public static string Show()
+    static string Show()
     {
         StringBuilder s = new StringBuilder("music objects: " + GameObject.FindGameObjectsWithTag("AudioFone").Length + " | ");
         GameObject cam = GameObject.FindWithTag("NewCam");
