@@ -87,6 +87,7 @@ public class ControllerResourse : Photon.MonoBehaviour, AppodealAds.Unity.Common
             string _n = string.Empty;
             int _i = 0;
 
+            int _P = 0;
             for (int a = 0; a < point.Length; a++)
             {
                 if (point[a] < point[i])
@@ -97,6 +98,11 @@ public class ControllerResourse : Photon.MonoBehaviour, AppodealAds.Unity.Common
                     point[i] = point[a];
                     names[i] = names[a];
                     ViewId[i] = ViewId[a];
+
+                    _P = PlayerID[i];
+                    PlayerID[i] = PlayerID[a];
+                    PlayerID[a] = _P;
+
                     point[a] = _p;
                     names[a] = _n;
                     ViewId[a] = _i;
@@ -185,6 +191,7 @@ public class ControllerResourse : Photon.MonoBehaviour, AppodealAds.Unity.Common
                     names[i] = _name;
                     point[i] = _point;
                     ViewId[i] = _ViewId;
+                    PlayerID[i] = _ownerId;
                     break;
                 }
             }
@@ -704,6 +711,7 @@ public class ControllerResourse : Photon.MonoBehaviour, AppodealAds.Unity.Common
                         if (MasPrefabs[i] == null)
                         {
                             MasPrefabs[i] = _create as GameObject;
+                            break;
                         }
                     }
                     GetComponent<ControllerHero>().speed = 0.001f;

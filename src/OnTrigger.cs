@@ -38,7 +38,7 @@ public class OnTrigger : Photon.MonoBehaviour {
     }
     void OnTriggerStay2D(Collider2D other2D){
         // Only the local player's axes collect anything, since other copies lack LeaveRoom.
-        if(GameObject.FindWithTag("NewCam").GetComponent<ControllerHero>().Player.GetComponent<LeaveRoom>()){
+        if(Player.GetComponent<LeaveRoom>()){
             // The checks run in order. The first matching tag sets OneUdar, which blocks every
             // later check in the same swing.
             if (other2D.gameObject.tag==TagFood && _ControllerHero!=null && _ControllerHero.Use==1 && OneUdar==0 && _ControllerHero._ASI.IsTag("UdarYes")){

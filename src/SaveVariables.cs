@@ -7,7 +7,7 @@ public class SaveVariables : Photon.MonoBehaviour {
 	// Use this for initialization
 	void Start () {
         // Only the first instance to start fills ControllerHero's Head, Animator and Player; later
-        // ones leave them alone. OnTrigger checks that Player for LeaveRoom.
+        // ones leave them alone.
         if (GameObject.FindWithTag("NewCam").gameObject.GetComponent<ControllerHero>().Head==null){
             GameObject.FindWithTag("NewCam").gameObject.GetComponent<ControllerHero>().Head = Head;
         }

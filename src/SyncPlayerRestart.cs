@@ -16,7 +16,7 @@ public class SyncPlayerRestart : Photon.MonoBehaviour {
         if (stream.isWriting){
             // Both sides must keep this order: player flag first, then bar flag.
             stream.SendNext(Player.activeSelf);
-            stream.SendNext(HpBar.activeSelf);
+            stream.SendNext(HpBar!=null && HpBar.activeSelf);
         }else{
             Player.SetActive((bool) stream.ReceiveNext());
             // The bar flag is read only when a bar is assigned. Because it is the last value,

@@ -121,6 +121,12 @@ public class JobTests
         wood = cr.wood;
         Run("join Bob", "touch Bob.HandAxe Tree", "wait 2");
         Assert.Equal(wood, cr.wood);
+        // Bob's axe as if its Start ran before HP.Start disabled it, an order Unity leaves open.
+        OnTrigger remote = Host.Thing("Bob.HandAxe").GetComponent<OnTrigger>();
+        remote._ControllerHero = hero;
+        remote._ControllerResourse = cr;
+        Run("part Alice.HandAxe Tree", "press OnUseBut", "wait 2");
+        Assert.Equal(wood, cr.wood);
     }
 
     [Fact]
@@ -268,6 +274,7 @@ public class JobTests
         Assert.Equal(new[] { "1. Carol: 1.53k", "2. Bob: 999", "3. Alice: 5", "4. " }, new[] { cr.TextTable[0].text, cr.TextTable[1].text, cr.TextTable[2].text, cr.TextTable[3].text });
         view.RPC("LeaveNam", PhotonTargets.All, 1, "Carol");
         Assert.Equal(new[] { "1. Bob: 999", "2. Alice: 5", "3. " }, new[] { cr.TextTable[0].text, cr.TextTable[1].text, cr.TextTable[2].text });
+        Assert.Equal(new[] { 1f, 0.25f }, new[] { cr.TextTable[0].color.r, cr.TextTable[1].color.r });
     }
 
     [Fact]
@@ -395,6 +402,7 @@ public class JobTests
         Assert.True(bob.activeSelf);
         Assert.False(bob.GetComponent<SyncPlayerRestart>().HpBar.activeSelf);
 
+        alice.GetComponent<SyncPlayerRestart>().HpBar = null;
         stream = new PhotonStream(true);
         Serialize(alice.GetComponent<SyncPlayerRestart>(), stream);
         stream.isWriting = false;
