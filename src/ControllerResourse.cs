@@ -571,7 +571,7 @@ public class ControllerResourse : Photon.MonoBehaviour, AppodealAds.Unity.Common
                         {
                             if (MyStar[i] == null)
                             {
-                                MyStar[i] = _create as GameObject;
+                                MyStar[i] = _create;
                                 break;
                             }
                         }
@@ -600,7 +600,7 @@ public class ControllerResourse : Photon.MonoBehaviour, AppodealAds.Unity.Common
                         {
                             if (MyBlock[i] == null)
                             {
-                                MyBlock[i] = _create as GameObject;
+                                MyBlock[i] = _create;
                                 break;
                             }
                         }
@@ -633,7 +633,7 @@ public class ControllerResourse : Photon.MonoBehaviour, AppodealAds.Unity.Common
                         {
                             if (MyMelnic[i] == null)
                             {
-                                MyMelnic[i] = _create as GameObject;
+                                MyMelnic[i] = _create;
                                 break;
                             }
                         }
@@ -665,7 +665,7 @@ public class ControllerResourse : Photon.MonoBehaviour, AppodealAds.Unity.Common
                         {
                             if (MyStoneMine[i] == null)
                             {
-                                MyStoneMine[i] = _create as GameObject;
+                                MyStoneMine[i] = _create;
                                 break;
                             }
                         }
@@ -694,7 +694,7 @@ public class ControllerResourse : Photon.MonoBehaviour, AppodealAds.Unity.Common
                         {
                             if (MyStone[i] == null)
                             {
-                                MyStone[i] = _create as GameObject;
+                                MyStone[i] = _create;
                                 break;
                             }
                         }
@@ -710,7 +710,7 @@ public class ControllerResourse : Photon.MonoBehaviour, AppodealAds.Unity.Common
                     {
                         if (MasPrefabs[i] == null)
                         {
-                            MasPrefabs[i] = _create as GameObject;
+                            MasPrefabs[i] = _create;
                             break;
                         }
                     }
