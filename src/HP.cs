@@ -42,16 +42,15 @@ public class HP : Photon.MonoBehaviour {
 
 
         // The bar follows this transform and shows the owner's nickname, not the local player's.
-        GameObject HpBarTuda=(GameObject)Instantiate(HpBar,HpBar.transform.position,HpBar.transform.rotation);
-        HpBarTuda.transform.SetParent(GameObject.FindWithTag("CanvasBarName").transform);
-        HpBarTuda.GetComponent<HPBarPosition>().ObjectPositions=transform;
-        HpBarTuda.GetComponent<HPBarPosition>().TextNickName.text=photonView.owner.NickName;
+        HpBarInst=(GameObject)Instantiate(HpBar,HpBar.transform.position,HpBar.transform.rotation);
+        HpBarInst.transform.SetParent(GameObject.FindWithTag("CanvasBarName").transform);
+        HpBarInst.GetComponent<HPBarPosition>().ObjectPositions=transform;
+        HpBarInst.GetComponent<HPBarPosition>().TextNickName.text=photonView.owner.NickName;
 
-        ImageBar=HpBarTuda.GetComponent<HPBarPosition>().ImageBar;
-        HpBarInst = HpBarTuda;
+        ImageBar=HpBarInst.GetComponent<HPBarPosition>().ImageBar;
         // Only the first bar is handed to SyncPlayerRestart, which toggles its visibility.
         if (gameObject.GetComponent<SyncPlayerRestart>().HpBar==null){
-            gameObject.GetComponent<SyncPlayerRestart>().HpBar=HpBarTuda;
+            gameObject.GetComponent<SyncPlayerRestart>().HpBar=HpBarInst;
         }
     }
 	
