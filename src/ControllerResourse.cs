@@ -83,29 +83,29 @@ public class ControllerResourse : Photon.MonoBehaviour, AppodealAds.Unity.Common
         for (int i = 0; i < point.Length; i++)
         {
 
-            int _p = 0;
-            string _n = string.Empty;
-            int _i = 0;
+            int swapPoint = 0;
+            string swapName = string.Empty;
+            int swapViewId = 0;
 
-            int _P = 0;
+            int swapPlayerID = 0;
             for (int a = 0; a < point.Length; a++)
             {
                 if (point[a] < point[i])
                 {
-                    _p = point[i];
-                    _n = names[i];
-                    _i = ViewId[i];
+                    swapPoint = point[i];
+                    swapName = names[i];
+                    swapViewId = ViewId[i];
                     point[i] = point[a];
                     names[i] = names[a];
                     ViewId[i] = ViewId[a];
 
-                    _P = PlayerID[i];
+                    swapPlayerID = PlayerID[i];
                     PlayerID[i] = PlayerID[a];
-                    PlayerID[a] = _P;
+                    PlayerID[a] = swapPlayerID;
 
-                    point[a] = _p;
-                    names[a] = _n;
-                    ViewId[a] = _i;
+                    point[a] = swapPoint;
+                    names[a] = swapName;
+                    ViewId[a] = swapViewId;
                 }
             }
         }
@@ -126,9 +126,9 @@ public class ControllerResourse : Photon.MonoBehaviour, AppodealAds.Unity.Common
                 }
                 if (point[i] > 999)
                 {
-                    float _pdel = point[i] / 1000.0f;
-                    _pdel = (float)System.Math.Round(_pdel, 2);
-                    TextTable[i].text = (i + 1) + ". " + names[i] + ": " + _pdel + "k";
+                    float thousands = point[i] / 1000.0f;
+                    thousands = (float)System.Math.Round(thousands, 2);
+                    TextTable[i].text = (i + 1) + ". " + names[i] + ": " + thousands + "k";
                 }
             }
             else
@@ -145,17 +145,17 @@ public class ControllerResourse : Photon.MonoBehaviour, AppodealAds.Unity.Common
             if (PlayerID[q] != 0)
             {
 
-                int vv = 0;
+                int inGame = 0;
                 GameObject[] MasPlayerGame = GameObject.FindGameObjectsWithTag("PlayerGame");
 
                 for (int w = 0; w < MasPlayerGame.Length; w++)
                 {
                     if (PlayerID[q] == MasPlayerGame[w].GetComponent<PhotonView>().ownerId)
                     {
-                        vv = 1;
+                        inGame = 1;
                     }
                 }
-                if (vv == 0)
+                if (inGame == 0)
                 {
                     names[q] = string.Empty;
                      point[q] = 0;
@@ -216,29 +216,29 @@ public class ControllerResourse : Photon.MonoBehaviour, AppodealAds.Unity.Common
         for (int i = 0; i < point.Length; i++)
         {
 
-            int _p = 0;
-            string _n = string.Empty;
-            int _i = 0;
+            int swapPoint = 0;
+            string swapName = string.Empty;
+            int swapViewId = 0;
 
-            int _P = 0;
+            int swapPlayerID = 0;
             for (int a = 0; a < point.Length; a++)
             {
                 if (point[a] < point[i])
                 {
-                    _p = point[i];
-                    _n = names[i];
-                    _i = ViewId[i];
+                    swapPoint = point[i];
+                    swapName = names[i];
+                    swapViewId = ViewId[i];
                     point[i] = point[a];
                     names[i] = names[a];
                     ViewId[i] = ViewId[a];
 
-                    _P = PlayerID[i];
+                    swapPlayerID = PlayerID[i];
                     PlayerID[i] = PlayerID[a];
-                    PlayerID[a] = _P;
+                    PlayerID[a] = swapPlayerID;
 
-                    point[a] = _p;
-                    names[a] = _n;
-                    ViewId[a] = _i;
+                    point[a] = swapPoint;
+                    names[a] = swapName;
+                    ViewId[a] = swapViewId;
 
                 }
             }
@@ -262,9 +262,9 @@ public class ControllerResourse : Photon.MonoBehaviour, AppodealAds.Unity.Common
                 }
                 if (point[i] > 999)
                 {
-                    float _pdel = point[i] / 1000.0f;
-                   _pdel= (float)System.Math.Round(_pdel, 2);
-                    TextTable[i].text = (i + 1) + ". " + names[i] + ": " + _pdel + "k";
+                    float thousands = point[i] / 1000.0f;
+                   thousands= (float)System.Math.Round(thousands, 2);
+                    TextTable[i].text = (i + 1) + ". " + names[i] + ": " + thousands + "k";
                 }
             }
         }
@@ -516,7 +516,7 @@ public class ControllerResourse : Photon.MonoBehaviour, AppodealAds.Unity.Common
     public void OnUseItem()
     {
 
-        int prove = 0;
+        int notPlaced = 0;
         if (ModeItem == 1)
         {
             if (VibItem == "Apple")
@@ -719,11 +719,11 @@ public class ControllerResourse : Photon.MonoBehaviour, AppodealAds.Unity.Common
                 }
                 else
                 {
-                    prove = 1;
+                    notPlaced = 1;
                 }
             }
         }
-        if (prove == 0)
+        if (notPlaced == 0)
         {
             BlockPechenko.SetActive(false);
             BlockApple.SetActive(false);
@@ -789,13 +789,13 @@ public class ControllerResourse : Photon.MonoBehaviour, AppodealAds.Unity.Common
             SelectPanel3.SetActive(false);
         }
     }
-   public void OnSelectMenuOver(int nm)
+   public void OnSelectMenuOver(int choice)
     {
-        if (nm == 0)
+        if (choice == 0)
         {
             Appodeal.show(128);
         }
-        if (nm == 1)
+        if (choice == 1)
         {
             Destroy(GameObject.FindWithTag("AudioFone"));
 
