@@ -793,7 +793,7 @@ public class ControllerResourse : Photon.MonoBehaviour, AppodealAds.Unity.Common
     {
         if (choice == 0)
         {
-            Appodeal.show(128);
+            Appodeal.show(Appodeal.REWARDED_VIDEO);
         }
         if (choice == 1)
         {

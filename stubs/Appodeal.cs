@@ -1,5 +1,5 @@
 // Stand-in for the Appodeal ad SDK (AppodealAds.Unity): no ad service is reached and no key is
-// checked. It prints what it would show; a rewarded video (type 128) tells the registered listener
+// checked. It prints what it would show; a REWARDED_VIDEO show tells the registered listener
 // at once that it was shown, finished and closed.
 using System;
 
@@ -19,7 +19,7 @@ namespace AppodealAds.Unity.Api
 {
     public class Appodeal
     {
-        const int REWARDED_VIDEO = 128;
+        public const int REWARDED_VIDEO = 128;
         static Common.IRewardedVideoAdListener rewardedVideoListener;
 
         public static void disableLocationPermissionCheck() { }
